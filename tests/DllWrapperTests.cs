@@ -9,13 +9,14 @@ public class DllWrapperTests
     delegate UIntPtr Strlen(string text);
 
     [Fact]
-    public void LoadsAndCallsLibraryFunction()
+    public void LoadsCallsAndReleasesLibraryFunction()
     {
         IntPtr libc = DllWrapper.LoadLibrary("libc.so.6");
         Assert.NotEqual(IntPtr.Zero, libc);
 
         var strlen = (Strlen)DllWrapper.GetFunctionAddress(libc, "strlen", typeof(Strlen));
         Assert.Equal(5u, strlen("proof").ToUInt32());
+        Assert.NotEqual(0, DllWrapper.ReleaseLibrary(libc));
     }
 
     [Fact]

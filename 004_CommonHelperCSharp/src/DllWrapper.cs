@@ -60,7 +60,7 @@ namespace CommonHelperCSharp
         /// 如果函数调用失败，则返回值为零。
         /// </returns>
         [DllImport("Kernel32.dll", EntryPoint = "FreeLibrary", SetLastError = true)]
-        static extern int FreeLibrary(int handle);
+        static extern int FreeLibrary(IntPtr handle);
         /////////////////////////////////////////////////////////////////////////////////////////////
         ///////////////////////////////////POWERS PINVOKE STACK END/////////////////////////////////
         #endregion
@@ -155,9 +155,7 @@ namespace CommonHelperCSharp
         /// <returns></returns>
         public static int ReleaseLibrary(IntPtr handle)
         {
-            // No FreeLibrary call is made, so loaded modules stay mapped for the life of the
-            // process and this always reports 0.
-            return 0;
+            return FreeLibrary(handle);
         }
     }
 }
