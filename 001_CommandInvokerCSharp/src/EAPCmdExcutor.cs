@@ -89,13 +89,14 @@ namespace CommandInvokerCSharp
 			string m = FormatChangeHelper.IntPtr2String(pParameter);
 			// iResultLen is filled by the native side but not read here; the result is read up to
 			// its terminator instead.
+			if (_initMFC) dInit();
 			IntPtr pResult = dFunction(pParameter, p, ref iResultLen);
-            // A null result still counts as success and reports {"__InvokeResult__":true}.
+			if (_initMFC) dUnInit();
             if (IntPtr.Zero == pResult)
             {
                 //生成错误返回
                 CJsonObject valueObj = new CJsonObject();
-                valueObj.SetBoolValue("__InvokeResult__", true);
+                valueObj.SetBoolValue("__InvokeResult__", false);
                 _result = valueObj.ToJson();
 
                 //释放DLL

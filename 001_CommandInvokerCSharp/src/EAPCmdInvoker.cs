@@ -48,9 +48,9 @@ namespace CommandInvokerCSharp
 
 					// Caller keys take precedence; configured Parameter keys fill only what the
 					// caller left out.
-					para2.Merge<CJsonObject>(para1);        //把入参覆盖procedureCur中的Parameter
+					para1.Merge<CJsonObject>(para2);        //把入参覆盖procedureCur中的Parameter
 
-					procedureCur.SetObjectValue("Parameter", para2);        //把入参设置给procedureCur中的Parameter
+					procedureCur.SetObjectValue("Parameter", para1);        //把入参设置给procedureCur中的Parameter
 				}
 
                 //调用
@@ -59,8 +59,6 @@ namespace CommandInvokerCSharp
                 {//调用失败
                     return "";
                 }
-				// Only the first procedure is ever run, because the loop stops after one call.
-				break;
             }
 
             return valueString;
