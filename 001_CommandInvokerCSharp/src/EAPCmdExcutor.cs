@@ -75,6 +75,7 @@ namespace CommandInvokerCSharp
             Delegate_Excute dFunction = (Delegate_Excute)DllWrapper.GetFunctionAddress(dwDllModule, functionName, typeof(Delegate_Excute));
             if (null == dFunction)
             {//不存在对应的函数
+                DllWrapper.ReleaseLibrary(dwDllModule);
                 return false;
             }
 
@@ -144,6 +145,7 @@ namespace CommandInvokerCSharp
 			 Process process =  Process.Start(exePath, "\""+parameterString+"\""); //传递打开exe文件的路径给Process类.Start方法
 			 // This blocks until the vault program exits, and its exit code is not checked.
 			 process.WaitForExit();
+			 process.Close();
 			return true;
 		}
 	}

@@ -42,7 +42,7 @@ namespace CommandInvokerCSharp
 
 				if (_parameter.Length != 0)     //填充入参对应的Parameter
 				{
-					CJsonObject para1 = procedureCur.GetObjectValue<CJsonObject>("Parameter");
+					CJsonObject para1 = procedureCur.GetObjectValue<CJsonObject>("Parameter") ?? new CJsonObject();
 					CJsonObject para2 = new CJsonObject();
 					para2.CreateFromString(_parameter);
 

@@ -13,11 +13,17 @@ namespace JsonObjectCSharp
         public void CreateFromFile(string _filePath)
         {
             StreamReader tmpStreamReader = File.OpenText(_filePath);
-            JsonTextReader reader = new JsonTextReader(tmpStreamReader);
-            // The 'as' cast leaves the root null when the file's top-level value is not an object,
-            // such as an array.
-            m_jsonObject = (JToken.ReadFrom(reader)) as JObject;
-            tmpStreamReader.Close();
+            try
+            {
+                JsonTextReader reader = new JsonTextReader(tmpStreamReader);
+                // The 'as' cast leaves the root null when the file's top-level value is not an object,
+                // such as an array.
+                m_jsonObject = (JToken.ReadFrom(reader)) as JObject;
+            }
+            finally
+            {
+                tmpStreamReader.Close();
+            }
         }
         public void Merge<T>(T _obj) where T : CJsonObject
         {
@@ -94,11 +100,11 @@ namespace JsonObjectCSharp
 
         public void SetStringListValue(string _property, List<string> _list)
         {
-            // Add throws when the exact key already exists, so any existing entry is removed
-            // first.
+            // Any existing entry, in whatever case, is removed first, so Add neither throws nor
+            // leaves a second key differing only in case.
             if (m_jsonObject.GetValue(_property, System.StringComparison.OrdinalIgnoreCase ) != null)
             {
-                m_jsonObject.Remove(_property);
+                RemoveMember(_property);
             }
             var jArray = new JArray(_list);
             m_jsonObject.Add(_property, jArray);
@@ -218,13 +224,14 @@ namespace JsonObjectCSharp
         }
 
         /// <summary>
-        /// Add throws on an existing exact key, so any existing entry is removed first.
+        /// Any existing entry, in whatever case, is removed first, so Add neither throws nor
+        /// leaves a second key differing only in case.
         /// </summary>
         public void SetObjectListVaule<T>(string _property, List<T> _lstObjs) where T : CJsonObject, new()
         {
             if(m_jsonObject.GetValue(_property, System.StringComparison.OrdinalIgnoreCase)!= null)
             {
-                m_jsonObject.Remove(_property);
+                RemoveMember(_property);
             }
             var jArray = new JArray();
             foreach (var item in _lstObjs)

@@ -17,10 +17,9 @@ namespace LogHelperCSharp
     public class Logger
     {
         /// <summary>
-        /// Created together with the instance on first access, so Instance must be read before
-        /// WriteLog; a direct call would lock on null and the exception is swallowed.
+        /// Created once with the class, so every caller locks on the same object.
         /// </summary>
-        private static object m_logLock;
+        private static object m_logLock = new object();
 
         private static Logger m_instance;
         private Logger()
@@ -33,7 +32,6 @@ namespace LogHelperCSharp
                 if (m_instance == null)
                 {
                     m_instance = new Logger();
-                    m_logLock = new object();
                 }
                 return m_instance;
             }
@@ -52,13 +50,12 @@ namespace LogHelperCSharp
         {
             try
             {
-                // The date is computed but not written; each line carries only the time, e.g.
-                // "14:05:09: Error: text".
+                // Each line carries the date and time, e.g. "2024-05-01 14:05:09: Error: text".
                 var date = DateTime.Now.ToString("yyyy-MM-dd");
                 var time = DateTime.Now.ToString("HH:mm:ss");
 
                 //真正写入文件之前没必要加锁
-                string[] arrWrite = new string[1] { String.Format("{0}: {1}: {2}", time, _logType.ToString(), _logContent) };
+                string[] arrWrite = new string[1] { String.Format("{0} {1}: {2}: {3}", date, time, _logType.ToString(), _logContent) };
                 // The lock covers only the append, so concurrent callers do not interleave partial
                 // lines in the same file.
                 lock (m_logLock)

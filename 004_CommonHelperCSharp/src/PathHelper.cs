@@ -34,12 +34,12 @@ namespace CommonHelperCSharp
         {
             string path = "";
 
-            // The culture-specific folder is cached after the first call, and a cached path is
-            // returned without the existence check done below.
+            // The culture-specific folder is cached after the first call; a cached path gets the
+            // same existence check as below.
             if (m_CADCfgPath != string.Empty)
             {
                 path = m_CADCfgPath + "\\" + _appName;
-                return path;
+                return Directory.Exists(path) ? path : "";
             }
             GetReleaseConfigPath(ref path);
 
