@@ -83,15 +83,14 @@ namespace CommandInvokerCSharp
             string parameterString = _cfgProcedure.GetStringValue("Parameter").Value;
             int iResultLen = 0;
             IntPtr pParameter = System.IntPtr.Zero;
-			int p = 0;
-			// The parameter JSON is passed as UTF-8 bytes, with p holding the byte count and not
-			// the character count.
-			FormatChangeHelper.StringToUtf8(parameterString, out pParameter, out p);
-			string m = FormatChangeHelper.IntPtr2String(pParameter);
+			int iParameterLen = 0;
+			// The parameter JSON is passed as UTF-8 bytes, with iParameterLen holding the byte
+			// count and not the character count.
+			FormatChangeHelper.StringToUtf8(parameterString, out pParameter, out iParameterLen);
 			// iResultLen is filled by the native side but not read here; the result is read up to
 			// its terminator instead.
 			if (_initMFC) dInit();
-			IntPtr pResult = dFunction(pParameter, p, ref iResultLen);
+			IntPtr pResult = dFunction(pParameter, iParameterLen, ref iResultLen);
 			if (_initMFC) dUnInit();
             if (IntPtr.Zero == pResult)
             {
