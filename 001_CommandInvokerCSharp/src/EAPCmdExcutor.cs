@@ -104,8 +104,9 @@ namespace CommandInvokerCSharp
                 return true;
             }
 
-            // The native buffer is read as a null-terminated UTF-16 string, and the UTF-16 to
-            // UTF-8 round trip is reversed by GetString, so the text is unchanged.
+            // The native result is UTF-8: read as UTF-16 and turned back into bytes, it gives the
+            // raw bytes for GetString. The read can run past the single null byte, hence the cut
+            // after the last '}'.
             byte[] bytes = UnicodeEncoding.Unicode.GetBytes(Marshal.PtrToStringUni(pResult));
             _result = UTF8Encoding.UTF8.GetString(bytes);
 
